@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ARNavReset : MonoBehaviour
+{
+	public ARNavReset ()
+	{
+	}
+
+    public void ResetNav()
+    {
+        // Hides every AR view through ARController.
+        ARController.GetInstance().HideViews();
+    }
+}
