@@ -1,0 +1,1 @@
+public delegate void CSVSuccessCallback(string data, string currentFolder, bool isBack);

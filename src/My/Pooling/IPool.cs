@@ -1,0 +1,5 @@
+namespace My.Pooling {
+	public interface IPool<T> {
+		T GetInstance();
+	}
+}
