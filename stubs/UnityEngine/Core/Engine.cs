@@ -57,19 +57,19 @@ namespace UnityEngine
 			foreach (var c in list)
 				TryStart(c);
 			foreach (var c in list)
-				if (Live(c))
-					Call(c, "FixedUpdate");
+				if (c.msgs[(int)M.FixedUpdate] != null && Live(c))
+					Call(c, M.FixedUpdate);
 			foreach (var c in list)
-				if (Live(c))
+				if (c.msgs[(int)M.Update] != null && Live(c))
 				{
 					TryStart(c);
-					Call(c, "Update");
+					Call(c, M.Update);
 				}
 			RunRoutines(false);
 			try { TweenUpdate?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
 			foreach (var c in all.ToList())
-				if (Live(c) && c.started)
-					Call(c, "LateUpdate");
+				if (c.msgs[(int)M.LateUpdate] != null && Live(c) && c.started)
+					Call(c, M.LateUpdate);
 			RunRoutines(true);
 			foreach (var i in invokes.ToList())
 			{
@@ -132,7 +132,7 @@ namespace UnityEngine
 			if (!c.started && Live(c))
 			{
 				c.started = true;
-				Call(c, "Start");
+				Call(c, M.Start);
 			}
 		}
 
@@ -151,11 +151,12 @@ namespace UnityEngine
 			return m;
 		}
 
-		static void Call(Component c, string name)
+		enum M { Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy }
+		static Dictionary<Type, MethodInfo[]> lifecycle = new Dictionary<Type, MethodInfo[]>();
+		static void Call(Component c, M m)
 		{
-			var m = FindMethod(c.GetType(), name, 0);
-			if (m != null)
-				Invoke(c, m, null);
+			if (c.msgs[(int)m] != null)
+				Invoke(c, c.msgs[(int)m], null);
 		}
 
 		internal static void Invoke(object c, MethodInfo m, object[] args)
@@ -206,6 +207,9 @@ namespace UnityEngine
 		{
 			c.go = g;
 			c.order = ++order;
+			var t = c.GetType();
+			if (!lifecycle.TryGetValue(t, out c.msgs))
+				lifecycle[t] = c.msgs = Enum.GetNames(typeof(M)).Select(n => FindMethod(t, n, 0)).ToArray();
 			g.components.Add(c);
 			all.Add(c);
 		}
@@ -245,12 +249,12 @@ namespace UnityEngine
 			if (!c.awoken)
 			{
 				c.awoken = true;
-				Call(c, "Awake");
+				Call(c, M.Awake);
 			}
 			if (!c.destroyed && !c.onEnabled && IsEnabled(c) && c.go.activeInHierarchy)
 			{
 				c.onEnabled = true;
-				Call(c, "OnEnable");
+				Call(c, M.OnEnable);
 			}
 		}
 
@@ -280,7 +284,7 @@ namespace UnityEngine
 				if (c.onEnabled)
 				{
 					c.onEnabled = false;
-					Call(c, "OnDisable");
+					Call(c, M.OnDisable);
 				}
 				if (c is MonoBehaviour mb)
 					StopRoutines(r => r.owner == mb);
@@ -298,7 +302,7 @@ namespace UnityEngine
 			else if (!b.en && b.onEnabled)
 			{
 				b.onEnabled = false;
-				Call(b, "OnDisable");
+				Call(b, M.OnDisable);
 			}
 		}
 
@@ -327,10 +331,10 @@ namespace UnityEngine
 				if (c.onEnabled)
 				{
 					c.onEnabled = false;
-					Call(c, "OnDisable");
+					Call(c, M.OnDisable);
 				}
 				if (c.awoken)
-					Call(c, "OnDestroy");
+					Call(c, M.OnDestroy);
 				Kill(c);
 				c.go?.components.Remove(c);
 			}
@@ -342,7 +346,7 @@ namespace UnityEngine
 		{
 			foreach (var c in g.components.ToList())
 				if (c.awoken && !c.destroyed)
-					Call(c, "OnDestroy");
+					Call(c, M.OnDestroy);
 			foreach (var ch in g.rt.children.ToList())
 				if (!ch.go.destroyed)
 					DestroyTree(ch.go);

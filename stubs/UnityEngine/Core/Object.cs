@@ -37,28 +37,20 @@ namespace UnityEngine
 			return c;
 		}
 
-		public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
-		public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) => Cloner.Clone(original, parent, worldPositionStays, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, true, position, rotation);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, true, position, rotation);
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
+		public static Object Instantiate(Object original, Transform parent = null, bool worldPositionStays = false) => Cloner.Clone(original, parent, worldPositionStays, null, null);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent = null) => Cloner.Clone(original, parent, true, position, rotation);
+		public static T Instantiate<T>(T original, Transform parent = null, bool worldPositionStays = false) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays, null, null);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object => (T)Cloner.Clone(original, parent, true, position, rotation);
 
-		public static void Destroy(Object obj) => Engine.QueueDestroy(obj, 0f);
-		public static void Destroy(Object obj, float t) => Engine.QueueDestroy(obj, t);
-		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
+		public static void Destroy(Object obj, float t = 0f) => Engine.QueueDestroy(obj, t);
+		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) => Engine.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object target) { }
 
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static T FindObjectOfType<T>(bool includeInactive) where T : Object { return (T)Engine.Find(typeof(T), includeInactive).FirstOrDefault(); }
+		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+		public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)Engine.Find(typeof(T), includeInactive).FirstOrDefault();
 		public static Object FindObjectOfType(Type type) => Engine.Find(type, false).FirstOrDefault();
-		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.Find(typeof(T), false).Cast<T>().ToArray(); }
-		public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object { return Engine.Find(typeof(T), includeInactive).Cast<T>().ToArray(); }
+		public static T[] FindObjectsOfType<T>() where T : Object => Engine.Find(typeof(T), false).Cast<T>().ToArray();
+		public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => Engine.Find(typeof(T), includeInactive).Cast<T>().ToArray();
 		public static Object[] FindObjectsOfType(Type type) => Engine.Find(type, false).ToArray();
 	}
 
@@ -198,6 +190,7 @@ namespace UnityEngine
 		internal GameObject go;
 		internal bool awoken, started, onEnabled;
 		internal int order;
+		internal System.Reflection.MethodInfo[] msgs;
 
 		public GameObject gameObject => go;
 		public Transform transform => go?.rt;

@@ -233,7 +233,8 @@ namespace UnityEngine
 						return null;
 					var ctor = t.GetConstructor(new[] { typeof(int), typeof(int) });
 					var o = (Object)(ctor != null ? ctor.Invoke(new object[] { 2, 2 }) : SceneFill.New(t));
-					t.GetMethod("LoadImage", new[] { typeof(byte[]) })?.Invoke(o, new object[] { bytes });
+					var li = t.GetMethods().FirstOrDefault(m => m.Name == "LoadImage" && m.GetParameters()[0].ParameterType == typeof(byte[]));
+					li?.Invoke(o, li.GetParameters().Select((p, i) => i == 0 ? bytes : p.DefaultValue).ToArray());
 					o.name = name;
 					return o;
 				}

@@ -1,5 +1,5 @@
-#pragma warning disable SYSLIB0050
 // Stand-in for what scene and prefab files give the engine: serialized fields filled as a scene would, and Instantiate's deep copy.
+#pragma warning disable SYSLIB0050
 using System;
 using System.Collections;
 using System.Collections.Generic;
