@@ -22,6 +22,7 @@ public static class MainScene
 		Application.persistentDataPath = saveDir ?? Environment.GetEnvironmentVariable("GAME_SAVE_DIR")
 			?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-save");
 		Directory.CreateDirectory(Application.persistentDataPath);
+		WebSettings.Proxy = GameServer.Start();
 		foreach (Type type in SceneSingletons())
 			if (UnityEngine.Object.FindObjectOfType(type) == null)
 				new GameObject(type.Name).AddComponent(type);
@@ -30,6 +31,7 @@ public static class MainScene
 	public static void Unload()
 	{
 		Engine.Reset();
+		GameServer.Stop();
 	}
 
 	// The game's scene singletons: components reached through a static GetInstance() or Singleton<T>.Instance.
