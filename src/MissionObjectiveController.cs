@@ -135,7 +135,7 @@ public class MissionObjectiveController : MonoBehaviour {
     int totalCompletedObjectives = 0;
     int totalRequiredObjectives = 0;
     foreach (MissionObjective o in objectives) {
-      if(o.type == MissionObjective.Type.Required) {
+      if(o.type == MissionObjective.ObjectiveType.Primary) {
         if(o.isComplete)  {
           totalCompletedObjectives++;
         }

@@ -452,7 +452,7 @@ public class PhotonController : Photon.MonoBehaviour
 				{
 					MissionVignette.GetInstance().ObjectiveComplete(mo.description);
 				}
-				if (mo.type == MissionObjective.ObjectiveType.Main)
+				if (mo.type == MissionObjective.ObjectiveType.Primary)
 				{
 					MissionCenter.GetInstance().UpdateProgression();
 				}

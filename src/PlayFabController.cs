@@ -20,7 +20,7 @@ public delegate void OnConsumeSuccess(string id, int consumed);
 public delegate void OnUserDataSuccess(Dictionary<string, UserDataRecord> data);
 public delegate void OnPurchaseSuccess(string itemId);
 public delegate void OnPurchaseSuccessItemInstance(List<ItemInstance> items);
-public delegate void OnRedeemSuccess(List<GrantedItemInstance> items);
+public delegate void OnRedeemSuccess(List<ItemInstance> items);
 public delegate void OnCloudScriptSuccess(JSONNode json);
 public delegate void OnStatsSuccess(List<PlayFab.ClientModels.StatisticValue> stats);
 public delegate void OnPlayFabError(string errorMsg);

@@ -40,7 +40,7 @@ public class ProgressCircle : MonoBehaviour
 	/// <summary>
 	/// rnd sets the decimals, e.g. 42.567 with rnd 1 shows "42.6".
 	/// </summary>
-	public void SetValue(float v, float a, int rnd = 0)
+	public void SetValue(float v, float a = 0f, int rnd = 0)
 	{
 		val = v;
 		altVal = a;

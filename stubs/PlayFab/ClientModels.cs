@@ -95,11 +95,6 @@ namespace PlayFab.ClientModels
 		public Dictionary<string, string> CustomData;
 	}
 
-	// Named by PlayFabController's coupon delegate; coupon grants arrive as ItemInstance (see RedeemCouponResult).
-	public class GrantedItemInstance
-	{
-	}
-
 	public class GetCatalogItemsRequest
 	{
 		public string CatalogVersion;
