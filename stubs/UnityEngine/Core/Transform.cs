@@ -119,8 +119,10 @@ namespace UnityEngine
 		}
 
 		public void Translate(Vector3 t) => Translate(t, Space.Self);
+		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
 		public void Translate(Vector3 t, Space space) => position += space == Space.Self ? rotation * t : t;
 		public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
+		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
 		public void Rotate(Vector3 euler, Space space)
 		{
 			var q = Quaternion.Euler(euler);
