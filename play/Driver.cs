@@ -1,6 +1,6 @@
 // The player's hands and screen: text commands, one per line, with frames run between them.
 //   wait S | show [PATH] | click PATH [Component.Method [arg]] | type PATH TEXT | key KEYCODE | file PATH | quit
-// PATH is a '/'-separated path of object names from a root, or a unique object name.
+// PATH is a '/'-separated path of object names from a root or from a uniquely named object, or a unique object name.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -113,7 +113,7 @@ public class Driver
 	void Type(string rest)
 	{
 		string[] args = rest.Split(new[] { ' ' }, 2);
-		InputField field = Find(args[0]).GetComponent<InputField>();
+		InputField field = Find(args[0]).GetComponents<Component>().OfType<InputField>().FirstOrDefault();
 		if (!PointerInput.Type(field, args.Length > 1 ? args[1] : ""))
 			output.WriteLine("? cannot type into " + args[0]);
 	}
@@ -124,7 +124,10 @@ public class Driver
 		if (path.Contains("/"))
 		{
 			string[] names = path.Split('/');
-			foreach (GameObject root in Engine.Roots.Where(r => r.name == names[0]))
+			IEnumerable<GameObject> starts = Engine.Roots.Where(r => r.name == names[0]).ToList();
+			if (!starts.Any())
+				starts = new[] { Find(names[0]) };
+			foreach (GameObject root in starts)
 			{
 				Transform t = root.transform;
 				for (int i = 1; i < names.Length && t != null; i++)
@@ -161,8 +164,8 @@ public class Driver
 				yield return d;
 	}
 
-	// Prints the active hierarchy under the path with what a player reads there: text, input fields, toggles
-	// and buttons; what is hidden (inactive, or under a faded-out CanvasGroup) is left out.
+	// Prints what a player reads under the path: each visible text, input field, toggle and button, under
+	// the names of its parents; what is hidden (inactive, or under a faded-out CanvasGroup) is left out.
 	void Show(string path)
 	{
 		IEnumerable<GameObject> roots = path.Length > 0 ? new[] { Find(path) } : Engine.Roots;
@@ -172,7 +175,7 @@ public class Driver
 					output.WriteLine(line);
 	}
 
-	// The lines of an active object and its children.
+	// The lines of an active object and its children, none when nothing in it is on screen.
 	static List<string> Lines(GameObject go, int depth)
 	{
 		var lines = new List<string>();
@@ -181,7 +184,8 @@ public class Driver
 		foreach (Transform c in Children(go.transform))
 			lines.AddRange(Lines(c.gameObject, depth + 1));
 		string own = Describe(go);
-		lines.Insert(0, new string(' ', depth * 2) + go.name + (own != null ? "  " + own : ""));
+		if (own != null || lines.Count > 0)
+			lines.Insert(0, new string(' ', depth * 2) + go.name + (own != null ? "  " + own : ""));
 		return lines;
 	}
 
@@ -203,7 +207,7 @@ public class Driver
 				continue;
 			if (c is InputField f)
 				bits.Add("[input: " + f.text + "]");
-			else if (c is Text t && !string.IsNullOrEmpty(t.text) && t.color.a > 0.01f && !(go.transform.parent != null && go.transform.parent.GetComponent<InputField>() != null && IsInputText(go)))
+			else if (c is Text t && !string.IsNullOrEmpty(t.text) && t.color.a > 0.01f && !IsInputText(go))
 				bits.Add("\"" + t.text.Replace("\n", "\\n") + "\"");
 			else if (c is Toggle tg)
 				bits.Add(tg.isOn ? "[x]" : "[ ]");
@@ -215,7 +219,7 @@ public class Driver
 
 	static bool IsInputText(GameObject go)
 	{
-		InputField f = go.transform.parent.GetComponents<Component>().OfType<InputField>().FirstOrDefault();
-		return f != null && (f.textComponent != null && f.textComponent.gameObject == go);
+		InputField f = go.transform.parent == null ? null : go.transform.parent.GetComponents<Component>().OfType<InputField>().FirstOrDefault();
+		return f != null && f.textComponent != null && f.textComponent.gameObject == go;
 	}
 }

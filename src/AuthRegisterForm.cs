@@ -4,7 +4,7 @@ using DG.Tweening;
 
 /// <summary>
 /// Account creation form of the login screen. Submit (its button, or Return while the form is
-/// shown) registers through PlayFab and starts the session of the new agent; PlayFab's error
+/// shown) registers through PlayFab, then hands over to the login form; PlayFab's error
 /// message shows on the form.
 /// </summary>
 public class AuthRegisterForm : MonoBehaviour {
@@ -72,8 +72,7 @@ public class AuthRegisterForm : MonoBehaviour {
 	{
 		isSending = false;
 		message.text = string.Empty;
-		LoginController.GetInstance().FadeOut();
-		PlayerController.GetInstance().Load();
+		LoginController.GetInstance().ShowLogin();
 	}
 
 	private void OnRegisterError(string error)

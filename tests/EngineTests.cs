@@ -20,7 +20,8 @@ public abstract class SceneTest : IDisposable
 
 	public void Dispose()
 	{
-		Engine.Reset();
+		MainScene.Unload();
+		Directory.Delete(Application.persistentDataPath, true);
 	}
 }
 

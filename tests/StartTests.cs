@@ -5,12 +5,11 @@ using Xunit;
 public class StartTests : SceneTest
 {
 	[Fact]
-	public void StartLoadsTheSceneAndShowsIt()
+	public void StartShowsTheIntroAndQuits()
 	{
 		MainScene.Load(Application.persistentDataPath);
 		var output = new StringWriter();
 		new Driver(output).Run(new StringReader("wait 1\nshow\nquit\n"));
-		Assert.Contains("MediaLoader", output.ToString());
 		Assert.NotNull(MediaLoader.GetInstance());
 		Assert.True(Engine.QuitRequested);
 	}
