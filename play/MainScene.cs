@@ -1,6 +1,7 @@
 // The main scene, as the engine would load it: the folders, the web setting pointing at the server
 // stand-ins, and a root object for each of the game's scene singletons, with its real component.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -26,6 +27,74 @@ public static class MainScene
 		foreach (Type type in SceneSingletons())
 			if (UnityEngine.Object.FindObjectOfType(type) == null)
 				new GameObject(type.Name).AddComponent(type);
+		Wire();
+	}
+
+	// What the scene file holds beyond its objects: the earth's container, the data files and the settings
+	// of the inspector that the jobs need.
+	static void Wire()
+	{
+		Earth earth = UnityEngine.Object.FindObjectOfType<Earth>();
+		earth.transform.SetParent(new GameObject("EarthContainer").transform, false);
+		MissionCenter missions = UnityEngine.Object.FindObjectOfType<MissionCenter>();
+		missions.theatersData = Directory.GetFiles(Path.Combine(Application.dataPath, "theaters"), "*.json").OrderBy(f => f).Select(Data).ToList();
+		missions.theatersDemo = missions.theatersData;
+		UnityEngine.Object.FindObjectOfType<XkeyscoreView>().dataRecords = Data("xkeyscore-records.json");
+		UnityEngine.Object.FindObjectOfType<AgentProfile>().missionInventory = Data("mission_inventory.json");
+		Set(UnityEngine.Object.FindObjectOfType<FactionInventory>(), "itemJSon", Data("faction_items.json"));
+		UnityEngine.Object.FindObjectOfType<PlayFabController>().titleId = "LOCAL";
+		// The AR views, by the index the nav and the tools open them with.
+		UnityEngine.Object.FindObjectOfType<ARController>().views = new List<ARView> { UnityEngine.Object.FindObjectOfType<HivemindView>(),
+			UnityEngine.Object.FindObjectOfType<ManInTheMiddleView>(), UnityEngine.Object.FindObjectOfType<SatelliteView>(), null,
+			UnityEngine.Object.FindObjectOfType<XkeyscoreView>(), null, UnityEngine.Object.FindObjectOfType<CaseFile>() };
+		new GameObject("QuitBox").AddComponent<QuitBox>();
+		// A panel's grp is the CanvasGroup on its own object; the art lists hold blank placeholders.
+		foreach (MonoBehaviour c in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>(true))
+		{
+			FillArt(c);
+			FieldInfo grp = c.GetType().GetField("grp");
+			if (grp == null || grp.FieldType != typeof(CanvasGroup))
+				continue;
+			if (grp.GetValue(c) is CanvasGroup child && child.gameObject != c.gameObject && child.name == "grp")
+				UnityEngine.Object.DestroyImmediate(child.gameObject);
+			grp.SetValue(c, c.GetComponent<CanvasGroup>());
+		}
+		// Apps are prefabs: they run only in the windows AppManager opens for them.
+		foreach (App app in UnityEngine.Object.FindObjectsOfType<App>())
+			app.gameObject.SetActive(false);
+	}
+
+	static void FillArt(MonoBehaviour c)
+	{
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+		{
+			if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)
+				continue;
+			Type item = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? f.FieldType.GetGenericArguments()[0] : null;
+			if (item != typeof(Sprite) && item != typeof(Texture2D) && item != typeof(Texture))
+				continue;
+			var art = (System.Collections.IList)f.GetValue(c);
+			if (art != null && art.Count > 0)
+				continue;
+			Array blanks = Array.CreateInstance(item, 8);
+			for (int i = 0; i < blanks.Length; i++)
+			{
+				var tex = new Texture2D(2, 2);
+				blanks.SetValue(item == typeof(Sprite) ? Sprite.Create(tex, new Rect(0, 0, 2, 2), Vector2.zero) : (object)tex, i);
+			}
+			f.SetValue(c, f.FieldType.IsArray ? blanks : Activator.CreateInstance(f.FieldType, blanks));
+		}
+	}
+
+	static TextAsset Data(string file)
+	{
+		string path = Path.IsPathRooted(file) ? file : Path.Combine(Application.dataPath, file);
+		return new TextAsset(File.ReadAllText(path)) { name = Path.GetFileNameWithoutExtension(path) };
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 	}
 
 	public static void Unload()

@@ -14,6 +14,7 @@ public abstract class SceneTest : IDisposable
 	protected SceneTest()
 	{
 		Engine.Reset();
+		File.Delete(Path.Combine(MainScene.RepoRoot(), "data", "playerSettings.dat"));
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Application.persistentDataPath);
 	}

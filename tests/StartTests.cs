@@ -10,7 +10,7 @@ public class StartTests : SceneTest
 		MainScene.Load(Application.persistentDataPath);
 		var output = new StringWriter();
 		new Driver(output).Run(new StringReader("wait 1\nshow\nquit\n"));
-		Assert.NotNull(MediaLoader.GetInstance());
+		Assert.Contains("txt  \"Booting System\"", output.ToString());
 		Assert.True(Engine.QuitRequested);
 	}
 }

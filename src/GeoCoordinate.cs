@@ -1,0 +1,6 @@
+[System.Serializable]
+public struct GeoCoordinate
+{
+	public float lat;
+	public float lon;
+}

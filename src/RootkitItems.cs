@@ -1,0 +1,6 @@
+/// <summary>
+/// A FOXACID tool of the rootkit slot.
+/// </summary>
+public class RootkitItems : FoxacidItem
+{
+}

@@ -1,0 +1,91 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The boot as a player meets it: the main scene, the intro, the login screen, the desktop.
+public class BootTests : SceneTest
+{
+	readonly StringWriter screen = new StringWriter();
+
+	void Run(string script)
+	{
+		new Driver(screen).Run(new StringReader(script));
+	}
+
+	void Boot()
+	{
+		MainScene.Load(Application.persistentDataPath);
+		Run("wait 25");
+	}
+
+	void Register()
+	{
+		Run("click LoginController LoginController.ShowRegister\nwait 1\ntype registerForm/username agent007\n"
+			+ "type registerForm/email agent007@example.org\ntype registerForm/password secret123\n"
+			+ "click registerForm AuthRegisterForm.Submit\nwait 5");
+	}
+
+	void Login(string password)
+	{
+		Run("type loginForm/username agent007\ntype loginForm/password " + password + "\nkey Return\nwait 5");
+	}
+
+	void Restart()
+	{
+		MainScene.Unload();
+		Boot();
+	}
+
+	[Fact]
+	public void RegisteredAgentLogsInToTheDesktop()
+	{
+		Boot();
+		Register();
+		Assert.False(OS.GetInstance().isStarted);
+		Login("secret123");
+		Run("show Welcome");
+		Assert.True(OS.GetInstance().isStarted);
+		Assert.Contains("agent007", screen.ToString());
+	}
+
+	[Fact]
+	public void EmptyFieldOrWrongPasswordKeepsTheLoginScreen()
+	{
+		Boot();
+		Run("click LoginController LoginController.ShowRegister\nwait 1\nclick registerForm AuthRegisterForm.Submit\nwait 1");
+		Assert.Contains("Please enter", Driver.Find("registerForm/message").GetComponent<Text>().text);
+		Register();
+		Login("wrong-one");
+		Assert.False(OS.GetInstance().isStarted);
+		Assert.Equal("Invalid username or password", Driver.Find("loginForm/message").GetComponent<Text>().text);
+	}
+
+	[Fact]
+	public void PlayerDataIsSavedAndLoadedBackThroughPlayFab()
+	{
+		Boot();
+		Register();
+		Login("secret123");
+		PlayerController.GetInstance().playerData.dictionary.targets.Add("saved.example");
+		PlayerController.GetInstance().Save();
+		Run("wait 1");
+		Restart();
+		Login("secret123");
+		Assert.Contains("saved.example", PlayerController.GetInstance().playerData.dictionary.targets);
+	}
+
+	[Fact]
+	public void SelectedThemeIsAppliedAndKept()
+	{
+		Boot();
+		Register();
+		Login("secret123");
+		GameController.GetInstance().SelectTheme(2, true);
+		Assert.Equal("Midnight Desktop", GameController.GetInstance().theme.title);
+		Run("wait 1");
+		Restart();
+		Login("secret123");
+		Assert.Equal(2, GameController.GetInstance().theme.id);
+	}
+}
