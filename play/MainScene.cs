@@ -48,6 +48,14 @@ public static class MainScene
 			UnityEngine.Object.FindObjectOfType<ManInTheMiddleView>(), UnityEngine.Object.FindObjectOfType<SatelliteView>(), null,
 			UnityEngine.Object.FindObjectOfType<XkeyscoreView>(), null, UnityEngine.Object.FindObjectOfType<CaseFile>() };
 		new GameObject("QuitBox").AddComponent<QuitBox>();
+		foreach (LineDrawer drawer in UnityEngine.Object.FindObjectsOfType<LineDrawer>(true))
+			drawer.newDynamicLine.AddComponent<LineObjectDynamic>();
+		// No chapter is open when the game starts.
+		foreach (Vignette vignette in UnityEngine.Object.FindObjectsOfType<Vignette>(true))
+			vignette.chapter = null;
+		AgentProfile profile = UnityEngine.Object.FindObjectOfType<AgentProfile>();
+		profile.tabs.Add(Child<CanvasTab>(profile, "itemsTab"));
+		profile.filters.Add(Child<CanvasTab>(profile, "allFilter"));
 		// A panel's grp is the CanvasGroup on its own object; the art lists hold blank placeholders.
 		foreach (MonoBehaviour c in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>(true))
 		{
@@ -59,9 +67,11 @@ public static class MainScene
 				UnityEngine.Object.DestroyImmediate(child.gameObject);
 			grp.SetValue(c, c.GetComponent<CanvasGroup>());
 		}
-		// Apps are prefabs: they run only in the windows AppManager opens for them.
+		// Apps and player badges are prefabs: copies of them run, in windows and per player.
 		foreach (App app in UnityEngine.Object.FindObjectsOfType<App>())
 			app.gameObject.SetActive(false);
+		foreach (MultiplayerPlayerRef player in UnityEngine.Object.FindObjectsOfType<MultiplayerPlayerRef>())
+			player.gameObject.SetActive(false);
 	}
 
 	static void FillArt(MonoBehaviour c)
@@ -84,6 +94,13 @@ public static class MainScene
 			}
 			f.SetValue(c, f.FieldType.IsArray ? blanks : Activator.CreateInstance(f.FieldType, blanks));
 		}
+	}
+
+	static T Child<T>(Component parent, string name) where T : Component
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go.AddComponent<T>();
 	}
 
 	static TextAsset Data(string file)

@@ -82,6 +82,7 @@ public class AuthLoginForm : MonoBehaviour {
 		message.text = string.Empty;
 		LoginController.GetInstance().FadeOut();
 		PlayerController.GetInstance().Load();
+		PlayFabController.GetInstance().RequestPhotonToken();
 	}
 
 	private void OnLoginError(string error)

@@ -22,7 +22,7 @@ public class CaseFileVignette : Vignette
 		return instance;
 	}
 
-	void Start()
+	void Awake()
 	{
 		instance = this;
 		// The chat toast fades through a CanvasFader on the line itself.
