@@ -67,6 +67,15 @@ public static class MainScene
 				UnityEngine.Object.DestroyImmediate(child.gameObject);
 			grp.SetValue(c, c.GetComponent<CanvasGroup>());
 		}
+		// The terminal tools the desktop launches, by their commands.
+		AppManager apps = UnityEngine.Object.FindObjectOfType<AppManager>();
+		Tool<NMAP>(apps, "nmap", "portscan", "render");
+		Tool<WMIScanner>(apps, "netscan", "dig");
+		Tool<DnsVhostMapping>(apps, "sfuzzer", "osintscan");
+		Tool<HostFingerprint>(apps, "fingerprint");
+		Tool<HydraTerminal>(apps, "connect");
+		Tool<HivemindBrowser>(apps, "hvm");
+		Tool<AirCrack>(apps, "airodump", "aircrack");
 		// Apps and player badges are prefabs: copies of them run, in windows and per player.
 		foreach (App app in UnityEngine.Object.FindObjectsOfType<App>())
 			app.gameObject.SetActive(false);
@@ -94,6 +103,14 @@ public static class MainScene
 			}
 			f.SetValue(c, f.FieldType.IsArray ? blanks : Activator.CreateInstance(f.FieldType, blanks));
 		}
+	}
+
+	static void Tool<T>(AppManager apps, params string[] commands) where T : App
+	{
+		T app = Child<T>(apps, typeof(T).Name);
+		apps.systemApps.Add(app);
+		foreach (string command in commands)
+			apps.appCommands.Add(new AppManager.AppCommand { command = command, app = app });
 	}
 
 	static T Child<T>(Component parent, string name) where T : Component

@@ -1,5 +1,8 @@
 using System.IO;
+using System.Linq;
+using UnityEngine.EventSystems;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.UI;
 using Xunit;
 
@@ -87,5 +90,27 @@ public class BootTests : SceneTest
 		Restart();
 		Login("secret123");
 		Assert.Equal(2, GameController.GetInstance().theme.id);
+	}
+}
+
+// A terminal tool as a player uses it: on the desktop, through a VPN, a command typed and run.
+public class TerminalJobTests : SceneTest
+{
+	[Fact]
+	public void NmapThroughTheVpnListsTheNetworksWmiPaths()
+	{
+		MainScene.Load(Application.persistentDataPath);
+		var screen = new StringWriter();
+		var driver = new Driver(screen);
+		driver.Run(new StringReader("wait 25\nclick LoginController LoginController.ShowRegister\nwait 1\ntype registerForm/username agent007\n"
+			+ "type registerForm/email agent007@example.org\ntype registerForm/password secret123\nclick registerForm AuthRegisterForm.Submit\nwait 3\n"
+			+ "type loginForm/username agent007\ntype loginForm/password secret123\nkey Return\nwait 5"));
+		TurbineC2Registry.GetInstance().GetNetworkByAddress("maski.ramajudicial.gov.co").QuickConnection();
+		NMAP nmap = (NMAP)AppManager.GetInstance().LaunchApp("nmap");
+		driver.Run(new StringReader("wait 3"));
+		PointerInput.Type(nmap.terminal.input, "nmap");
+		driver.Run(new StringReader("key Return\nwait 10"));
+		string log = string.Join("\n", nmap.terminal.GetComponentsInChildren<Text>(true).Select(t => t.text));
+		Assert.Contains("/despachos_judiciales/reset-feed/", log);
 	}
 }
