@@ -56,6 +56,8 @@ public static class MainScene
 		AgentProfile profile = UnityEngine.Object.FindObjectOfType<AgentProfile>();
 		profile.tabs.Add(Child<CanvasTab>(profile, "itemsTab"));
 		profile.filters.Add(Child<CanvasTab>(profile, "allFilter"));
+		HivemindView hivemind = UnityEngine.Object.FindObjectOfType<HivemindView>();
+		hivemind.layers.Add(Child<HivemindLayer>(hivemind, "layer0"));
 		// A panel's grp is the CanvasGroup on its own object; the art lists hold blank placeholders.
 		foreach (MonoBehaviour c in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>(true))
 		{
