@@ -114,3 +114,27 @@ public class TerminalJobTests : SceneTest
 		Assert.Contains("/despachos_judiciales/reset-feed/", log);
 	}
 }
+
+// The phone backdoor as a player uses it: the target's MAC opens its phone; an unknown one shows the server's refusal.
+public class PhoneJobTests : SceneTest
+{
+	[Fact]
+	public void KnownMacUnlocksThePhoneAndUnknownMacIsRefused()
+	{
+		MainScene.Load(Application.persistentDataPath);
+		var driver = new Driver(new StringWriter());
+		driver.Run(new StringReader("wait 25\nclick LoginController LoginController.ShowRegister\nwait 1\ntype registerForm/username agent007\n"
+			+ "type registerForm/email agent007@example.org\ntype registerForm/password secret123\nclick registerForm AuthRegisterForm.Submit\nwait 3\n"
+			+ "type loginForm/username agent007\ntype loginForm/password secret123\nkey Return\nwait 5"));
+		PhoneRemote prefab = Object.FindObjectsOfType<PhoneRemote>(true)[0];
+		PhoneRemote known = (PhoneRemote)AppManager.GetInstance().LaunchApp(prefab);
+		PhoneRemote unknown = (PhoneRemote)AppManager.GetInstance().LaunchApp(prefab);
+		driver.Run(new StringReader("wait 1"));
+		known.SetInfo("3C:5A:B4:82:17:D0", "Samsung");
+		unknown.SetInfo("00:11:22:33:44:55", "Nokia");
+		driver.Run(new StringReader("wait 15"));
+		Assert.True(known.unlocked);
+		Assert.False(unknown.unlocked);
+		Assert.Contains("00:11:22:33:44:55", unknown.phone.errorMsg.text);
+	}
+}
