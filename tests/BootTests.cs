@@ -99,12 +99,7 @@ public class TerminalJobTests : SceneTest
 	[Fact]
 	public void NmapThroughTheVpnListsTheNetworksWmiPaths()
 	{
-		MainScene.Load(Application.persistentDataPath);
-		var screen = new StringWriter();
-		var driver = new Driver(screen);
-		driver.Run(new StringReader("wait 25\nclick LoginController LoginController.ShowRegister\nwait 1\ntype registerForm/username agent007\n"
-			+ "type registerForm/email agent007@example.org\ntype registerForm/password secret123\nclick registerForm AuthRegisterForm.Submit\nwait 3\n"
-			+ "type loginForm/username agent007\ntype loginForm/password secret123\nkey Return\nwait 5"));
+		Driver driver = OnTheDesktop();
 		TurbineC2Registry.GetInstance().GetNetworkByAddress("maski.ramajudicial.gov.co").QuickConnection();
 		NMAP nmap = (NMAP)AppManager.GetInstance().LaunchApp("nmap");
 		driver.Run(new StringReader("wait 3"));
@@ -121,11 +116,7 @@ public class PhoneJobTests : SceneTest
 	[Fact]
 	public void KnownMacUnlocksThePhoneAndUnknownMacIsRefused()
 	{
-		MainScene.Load(Application.persistentDataPath);
-		var driver = new Driver(new StringWriter());
-		driver.Run(new StringReader("wait 25\nclick LoginController LoginController.ShowRegister\nwait 1\ntype registerForm/username agent007\n"
-			+ "type registerForm/email agent007@example.org\ntype registerForm/password secret123\nclick registerForm AuthRegisterForm.Submit\nwait 3\n"
-			+ "type loginForm/username agent007\ntype loginForm/password secret123\nkey Return\nwait 5"));
+		Driver driver = OnTheDesktop();
 		PhoneRemote prefab = Object.FindObjectsOfType<PhoneRemote>(true)[0];
 		PhoneRemote known = (PhoneRemote)AppManager.GetInstance().LaunchApp(prefab);
 		PhoneRemote unknown = (PhoneRemote)AppManager.GetInstance().LaunchApp(prefab);
@@ -136,5 +127,18 @@ public class PhoneJobTests : SceneTest
 		Assert.True(known.unlocked);
 		Assert.False(unknown.unlocked);
 		Assert.Contains("00:11:22:33:44:55", unknown.phone.errorMsg.text);
+	}
+}
+
+// The mission center after login: the theaters of the data files on the globe, with their released chapter.
+public class MissionJobTests : SceneTest
+{
+	[Fact]
+	public void MissionCenterPlacesTheTheaterAndItsReleasedChapter()
+	{
+		OnTheDesktop();
+		MissionTheater theater = Assert.Single(MissionCenter.GetInstance().theaters);
+		Assert.Equal("Operation Paper Trail", theater.title);
+		Assert.Equal("PT-01", Assert.Single(theater.chapters).chapterUID);
 	}
 }

@@ -19,6 +19,17 @@ public abstract class SceneTest : IDisposable
 		Directory.CreateDirectory(Application.persistentDataPath);
 	}
 
+	// Boots the main scene, registers agent007 and logs in: the desktop a player meets.
+	protected static Driver OnTheDesktop()
+	{
+		MainScene.Load(Application.persistentDataPath);
+		var driver = new Driver(new StringWriter());
+		driver.Run(new StringReader("wait 25\nclick LoginController LoginController.ShowRegister\nwait 1\ntype registerForm/username agent007\n"
+			+ "type registerForm/email agent007@example.org\ntype registerForm/password secret123\nclick registerForm AuthRegisterForm.Submit\nwait 3\n"
+			+ "type loginForm/username agent007\ntype loginForm/password secret123\nkey Return\nwait 5"));
+		return driver;
+	}
+
 	public void Dispose()
 	{
 		MainScene.Unload();
