@@ -58,6 +58,18 @@ public static class MainScene
 		profile.filters.Add(Child<CanvasTab>(profile, "allFilter"));
 		HivemindView hivemind = UnityEngine.Object.FindObjectOfType<HivemindView>();
 		hivemind.layers.Add(Child<HivemindLayer>(hivemind, "layer0"));
+		// The zone pool's values, as the scene holds them before the pool builds itself in Awake.
+		MonoPool zones = hivemind.globeLayer.srcZonesPool;
+		zones.Capacity = 16;
+		zones.Prototype.AddComponent<HivemindZone>();
+		zones.Prototype.SetActive(false);
+		typeof(MonoPool).GetMethod("Awake", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(zones, null);
+		if (hivemind.internalGraph.GetComponents<InternalConsole>().Length == 0)
+			hivemind.internalGraph.gameObject.AddComponent<InternalConsole>();
+		// The case file's sections: 0 overview, 1 credentials, 2 documents.
+		CaseFile caseFile = UnityEngine.Object.FindObjectOfType<CaseFile>();
+		for (int i = 0; i < 3; i++)
+			caseFile.navItems.Add(Child<CaseFileNavItem>(caseFile, "section" + i));
 		// A panel's grp is the CanvasGroup on its own object; the art lists hold blank placeholders.
 		foreach (MonoBehaviour c in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>(true))
 		{
