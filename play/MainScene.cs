@@ -46,7 +46,8 @@ public static class MainScene
 		// The AR views, by the index the nav and the tools open them with.
 		UnityEngine.Object.FindObjectOfType<ARController>().views = new List<ARView> { UnityEngine.Object.FindObjectOfType<HivemindView>(),
 			UnityEngine.Object.FindObjectOfType<ManInTheMiddleView>(), UnityEngine.Object.FindObjectOfType<SatelliteView>(), null,
-			UnityEngine.Object.FindObjectOfType<XkeyscoreView>(), null, UnityEngine.Object.FindObjectOfType<CaseFile>() };
+			UnityEngine.Object.FindObjectOfType<XkeyscoreView>(), UnityEngine.Object.FindObjectOfType<TurbineC2Registry>(),
+			UnityEngine.Object.FindObjectOfType<CaseFile>() };
 		new GameObject("QuitBox").AddComponent<QuitBox>();
 		foreach (LineDrawer drawer in UnityEngine.Object.FindObjectsOfType<LineDrawer>(true))
 			drawer.newDynamicLine.AddComponent<LineObjectDynamic>();

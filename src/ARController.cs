@@ -41,7 +41,6 @@ public class ARController : MonoBehaviour
 		HideViews();
 		activeView = views[i];
 		activeView.Open();
-		activeView.FadeIn();
 	}
 
 	public void ToggleView(int i)
@@ -64,7 +63,6 @@ public class ARController : MonoBehaviour
 		}
 		ARView v = activeView;
 		activeView = null;
-		v.FadeOut();
 		v.Close();
 	}
 

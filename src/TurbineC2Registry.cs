@@ -5,10 +5,10 @@ using DG.Tweening;
 using SimpleJSON;
 
 /// <summary>
-/// The VPN registry: one TurbineC2Network per entry of the networks data, the category filters,
-/// and the network the agent goes out through ("localhost" when none).
+/// The VPN registry (an AR view): one TurbineC2Network per entry of the networks data, the
+/// category filters, and the network the agent goes out through ("localhost" when none).
 /// </summary>
-public class TurbineC2Registry : MonoBehaviour
+public class TurbineC2Registry : ARView
 {
 	private static TurbineC2Registry instance;
 
@@ -17,7 +17,6 @@ public class TurbineC2Registry : MonoBehaviour
 	public Transform container;
 	public TurbineC2Filter filterPrefab;
 	public Transform filterContainer;
-	public CanvasGroup grp;
 
 	public List<TurbineC2Network> networks = new List<TurbineC2Network>();
 	public List<TurbineC2Filter> filters = new List<TurbineC2Filter>();
@@ -108,19 +107,15 @@ public class TurbineC2Registry : MonoBehaviour
 		OS.GetInstance().ChangeHost();
 	}
 
-	public void FadeIn()
+	public override void Open()
 	{
-		grp.DOKill();
-		grp.DOFade(1f, 0.3f);
-		grp.interactable = true;
-		grp.blocksRaycasts = true;
+		base.Open();
+		FadeIn();
 	}
 
-	public void FadeOut()
+	public override void Close(bool audio = false)
 	{
-		grp.DOKill();
-		grp.DOFade(0f, 0.3f);
-		grp.interactable = false;
-		grp.blocksRaycasts = false;
+		base.Close(audio);
+		FadeOut();
 	}
 }
